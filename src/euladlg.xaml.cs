@@ -9,7 +9,7 @@ using System.Diagnostics;
 
 
 
-using WixToolset.Bootstrapper;
+using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 
 
 namespace CustomBA
@@ -71,7 +71,7 @@ namespace CustomBA
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxResult Result = MessageBox.Show(m_Parent.GetLocalizedString("Msg_confirmInstallCancel"), m_Parent.GetLocalizedString("Msg_jaltetorInstall"), MessageBoxButton.YesNo);
+            MessageBoxResult Result = MessageBox.Show(m_Parent.GetLocalizedString("Msg_confirmInstallCancel"), m_Parent.GetLocalizedString("Msg_goproInstall"), MessageBoxButton.YesNo);
 
             if ( MessageBoxResult.Yes == Result )
             {
@@ -87,7 +87,7 @@ namespace CustomBA
 
         private void Window_Closing(object sender, CancelEventArgs e)
         {
-            MessageBoxResult Result = MessageBox.Show(m_Parent.GetLocalizedString("Msg_confirmInstallCancel"), m_Parent.GetLocalizedString("Msg_jaltetorInstall"), MessageBoxButton.YesNo);
+            MessageBoxResult Result = MessageBox.Show(m_Parent.GetLocalizedString("Msg_confirmInstallCancel"), m_Parent.GetLocalizedString("Msg_goproInstall"), MessageBoxButton.YesNo);
 
             if (MessageBoxResult.Yes == Result)
             {

@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
-using WixToolset.Bootstrapper;
+using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 
 
 namespace CustomBA
@@ -28,7 +28,7 @@ namespace CustomBA
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxResult Result = MessageBox.Show(m_Parent.GetLocalizedString("Msg_confirmInstallCancel"), m_Parent.GetLocalizedString("Msg_jaltetorInstall"), MessageBoxButton.YesNo);
+            MessageBoxResult Result = MessageBox.Show(m_Parent.GetLocalizedString("Msg_confirmInstallCancel"), m_Parent.GetLocalizedString("Msg_goproInstall"), MessageBoxButton.YesNo);
 
             if (MessageBoxResult.Yes == Result)
             {
@@ -40,7 +40,7 @@ namespace CustomBA
 
         private void Window_Closing(object sender, CancelEventArgs e)
         {
-            MessageBoxResult Result = MessageBox.Show(m_Parent.GetLocalizedString("Msg_confirmInstallCancel"), m_Parent.GetLocalizedString("Msg_jaltetorInstall"), MessageBoxButton.YesNo);
+            MessageBoxResult Result = MessageBox.Show(m_Parent.GetLocalizedString("Msg_confirmInstallCancel"), m_Parent.GetLocalizedString("Msg_goproInstall"), MessageBoxButton.YesNo);
 
             if (MessageBoxResult.Yes == Result)
             {
