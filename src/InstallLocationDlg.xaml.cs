@@ -68,7 +68,7 @@ namespace CustomBA
 					return;
 				}
 
-				String sStudioDrive = System.IO.Path.GetPathRoot(dlg.SelectedPath);
+				String sStudioDrive = System.IO.Path.GetPathRoot(m_Parent.StudioDestinationFolder);
 				DriveInfo drvStudioSelected = new DriveInfo(sStudioDrive);
 
 				// Check against available drive space
@@ -79,7 +79,7 @@ namespace CustomBA
 
 				long lMinSpace = llMinimumSpaceForGDAInBytes;
 
-				if (drvSelected == drvStudioSelected)
+				if (String.Equals(drvSelected.Name, drvStudioSelected.Name, StringComparison.OrdinalIgnoreCase))
 					lMinSpace += llMinimumSpaceForStudioInBytes;
 
 				if (String.Equals(drvSelected.Name, drvUserData.Name, StringComparison.OrdinalIgnoreCase))
@@ -118,7 +118,7 @@ namespace CustomBA
 					return;
 				}
 
-				String sGdaDrive = System.IO.Path.GetPathRoot(dlg.SelectedPath);
+				String sGdaDrive = System.IO.Path.GetPathRoot(m_Parent.GdaDestinationFolder);
 				DriveInfo drvGdaSelected = new DriveInfo(sGdaDrive);
 
 				// Check against available drive space
@@ -129,7 +129,7 @@ namespace CustomBA
 
 				long lMinSpace = llMinimumSpaceForStudioInBytes;
 
-				if (drvGdaSelected == drvSelected)
+				if (String.Equals(drvGdaSelected.Name, drvSelected.Name, StringComparison.OrdinalIgnoreCase))
 					lMinSpace += llMinimumSpaceForGDAInBytes;
 
 				if (String.Equals(drvSelected.Name, drvUserData.Name, StringComparison.OrdinalIgnoreCase))
