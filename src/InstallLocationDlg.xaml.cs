@@ -96,6 +96,7 @@ namespace CustomBA
 			}
 			catch
 			{ 
+				MessageBox.Show(m_Parent.GetLocalizedString("Msg_InstallLocationInvalid"), m_Parent.GetLocalizedString("Msg_unableToInstallGoPro"), MessageBoxButton.OK, MessageBoxImage.Exclamation, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
 			}
 		}
 		
@@ -147,6 +148,7 @@ namespace CustomBA
 			}
 			catch
 			{ 
+				MessageBox.Show(m_Parent.GetLocalizedString("Msg_InstallLocationInvalid"), m_Parent.GetLocalizedString("Msg_unableToInstallGoPro"), MessageBoxButton.OK, MessageBoxImage.Exclamation, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
 			}
 		}
 		void Window_Closing(object sender, CancelEventArgs e)

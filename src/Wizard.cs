@@ -96,6 +96,8 @@ namespace CustomBA
 			else // 32-bit Windows can't have Wow6432Node, JalteTor Desktop App requires 64-bit operating system
 			{
 				MessageBox.Show("Error: Jaltetor Desktop App cannot be installed on a 32-bit operating system.");
+				this.m_eState = State.eStateDone;
+				return;
 			}
 
 			this.GdaDestinationFolder		= sProgramFilesPath + "\\JalteTor";

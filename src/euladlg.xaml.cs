@@ -40,6 +40,8 @@ namespace CustomBA
                 }
                 catch
                 {
+                    // An unreadable license can not be accepted
+                    checkboxAccepted.IsEnabled = false;
                 }
             }
         }
