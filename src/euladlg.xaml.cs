@@ -51,11 +51,7 @@ namespace CustomBA
             Hyperlink hp = e.OriginalSource as Hyperlink;
             if (hp != null)
             {
-                hp = e.OriginalSource as Hyperlink;
-                if (hp != null)
-                {
-                    Process.Start(hp.NavigateUri.ToString());
-                }
+                Process.Start(hp.NavigateUri.ToString());
             }
         }
 
